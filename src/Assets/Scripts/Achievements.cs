@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class Achievements : MonoBehaviour {
+	public enum ACHIEVEMENTS{
+		SCORE_5,
+		SCORE_10,
+		SCORE_20,
+		SCORE_30,
+		UNLOCK_A_CHARACTER,
+		UNLOCK_ALL_CHARACTERS,
+		SCORE_10_ALL_COINS,
+		SCORE_10_NO_COIN,
+		COLLECT_5_COINS_IN_A_ROOM
+	};
+	public static string[] achievements = {"ACHIEVEMENT_ID_SCORE_5","ACHIEVEMENT_ID_SCORE_10","ACHIEVEMENT_ID_SCORE_20","ACHIEVEMENT_ID_SCORE_30","ACHIEVEMENT_ID_UNLOCK_A_CHARACTER","ACHIEVEMENT_ID_UNLOCK_ALL_CHARACTERS","ACHIEVEMENT_ID_SCORE_10_ALL_COINS"," ","ACHIEVEMENT_ID_COLLECT_5_COINS_IN_A_ROOM"};
+
+	public static void report(Achievements.ACHIEVEMENTS id)
+	{
+		GameServices.ReportAchievement(achievements[(int)id]);
+	}
+
+}

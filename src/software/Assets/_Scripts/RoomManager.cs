@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class RoomManager : MonoBehaviour
+{
+	void Start ()
+	{
+	
+	}
+
+	void Update ()
+	{
+	
+	}
+}
