@@ -18,7 +18,7 @@ public class MovingTile : EntityOnPath {
 		base.FixedUpdate ();
 
 		if (flame) {
-			if(direction == Direction.Right){
+			if(direction == DIRECTIONS.RIGHT){
 				flameSpriteRenderer.sprite = flameSprites[((GameController.instance.timer / 1) % 8) + 8];}
 			else{
 				flameSpriteRenderer.sprite = flameSprites[((GameController.instance.timer / 1) % 8)];

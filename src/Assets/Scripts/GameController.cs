@@ -105,7 +105,7 @@ public class GameController : MonoBehaviour
     }
 
     void OnApplicationPause(bool pauseStatus) {
-        if (countdownTimer == 0 && popup.getCurrentPanelId() == InGamePopup.PanelId.NONE) {
+        if (countdownTimer == 0 && popup.getCurrentPanelId() == InGamePopup.POPUP_ID.NONE) {
             pauseMenu.gameObject.SetActive(true);
 
             pauseGame();
@@ -276,7 +276,7 @@ public class GameController : MonoBehaviour
                 unpauseGame();
             }
             else {
-                if (popup.getCurrentPanelId() != InGamePopup.PanelId.NONE) {
+                if (popup.getCurrentPanelId() != InGamePopup.POPUP_ID.NONE) {
                     instance.transition.fadeIn("title_screen");
                 }
                 else if (countdownTimer == 0) {

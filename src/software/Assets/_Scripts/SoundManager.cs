@@ -28,6 +28,8 @@ public class SoundManager : MonoBehaviour
 		if (instance)
 			return;
 		instance = this;
+		musicEnabled = PlayerPrefs.GetInt ("music on", 1);
+		sfxEnabled = PlayerPrefs.GetInt ("sfx on", 1);
 	
 		for (int t=0; t<5; t++)
 			audioSources [t] = (AudioSource)gameObject.AddComponent<AudioSource> ();

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// The cross-promotion popup of the title screen (TitleScreen.crossPromotionPopup)
+public class PopupController : MonoBehaviour {
+}
