@@ -124,6 +124,7 @@ public class Character : MonoBehaviour {
 
 		GameController.instance.skateboard.gameObject.SetActive(false);
 		
+		character = (CHARACTERS)GameController.currentCharacterID;
 		switch((int)character)
 		{
 			case (int)CHARACTERS.BLUE_RODENT:
