@@ -19,10 +19,8 @@ public class RoomData
 
 	// the tile that each character of a room file's grid stands for: name, rotation, variant
 	static string[] legend = {
-		"# 1", "= 2", "+ tile_small", ": back_1", "; back_2",
-		"c coin", "^ spikes", "t spike_trap", "m mine", "i icicle",
-		"< cannon 0", "> cannon 180", "v cannon 90", "} cannon 0 2", "{ cannon 180 2",
-		"s spring", "x crumble", "o moving_tile", "~ cloud", "e cctv", "* neon_star", "d tile_door"
+		"# 1", "= 2", ": back_1", "c coin", "^ spikes", "t spike_trap", "m mine", "i icicle",
+		"< cannon 0", "s spring", "x crumble", "o moving_tile", "~ cloud", "e cctv", "* neon_star", "d tile_door"
 	};
 
 	public string roomName;
