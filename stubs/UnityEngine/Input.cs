@@ -31,7 +31,6 @@ namespace UnityEngine
 	{
 		public Vector2 position { get; set; }
 		public TouchPhase phase { get; set; }
-		public int fingerId { get; set; }
 	}
 
 	// What the host set for the current frame (Engine.KeyDown, TypeText, SetMouse, SetTouches); cleared after it

@@ -63,8 +63,6 @@ namespace UnityEngine
 
 	public sealed class PhysicsMaterial2D : Object
 	{
-		public float friction = 0.4f;
-		public float bounciness;
 	}
 
 	// Plain physics: axis-aligned boxes, gravity, bodies stopped by solid colliders, contact and trigger messages

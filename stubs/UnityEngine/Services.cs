@@ -233,12 +233,6 @@ namespace UnityEngine
 			return Values.ContainsKey(key);
 		}
 
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Save();
-		}
-
 		public static void Save()
 		{
 			StringBuilder b = new StringBuilder();
@@ -280,7 +274,6 @@ namespace UnityEngine
 
 		public bool isDone { get { return done; } }
 		public string error { get { return done ? failure : null; } }
-		public byte[] bytes { get { return done ? data : new byte[0]; } }
 		public string text { get { return done ? Encoding.UTF8.GetString(data) : ""; } }
 
 		public Texture2D texture
