@@ -40,12 +40,14 @@ namespace UnityEngine
 		{
 			get
 			{
-				float a, b, c, d, tx, ty;
-				transform.Matrix(out a, out b, out c, out d, out tx, out ty);
 				Vector2 o = offset, h = size * 0.5f;
-				Vector3 center = new Vector3(a * o.x + b * o.y + tx, c * o.x + d * o.y + ty, transform.position.z);
-				Vector3 extents = new Vector3(Math.Abs(a) * h.x + Math.Abs(b) * h.y, Math.Abs(c) * h.x + Math.Abs(d) * h.y, 0);
-				return new Bounds(center, extents * 2);
+				Vector3 min = new Vector3(float.MaxValue, float.MaxValue, 0), max = new Vector3(float.MinValue, float.MinValue, 0);
+				for (int i = 0; i < 4; i++) {
+					Vector3 corner = transform.LocalToWorld(new Vector3(o.x + (i < 2 ? -h.x : h.x), o.y + (i % 2 == 0 ? -h.y : h.y), 0));
+					min = new Vector3(Math.Min(min.x, corner.x), Math.Min(min.y, corner.y), 0);
+					max = new Vector3(Math.Max(max.x, corner.x), Math.Max(max.y, corner.y), 0);
+				}
+				return new Bounds(new Vector3((min.x + max.x) / 2, (min.y + max.y) / 2, transform.position.z), max - min);
 			}
 		}
 	}

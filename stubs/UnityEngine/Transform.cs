@@ -103,34 +103,6 @@ namespace UnityEngine
 			return Math.Abs(b) < 1e-12f ? 0f : a / b;
 		}
 
-		// The 2D part of LocalToWorld as a matrix: world = (a x + b y + tx, c x + d y + ty)
-		internal void Matrix(out float a, out float b, out float c, out float d, out float tx, out float ty)
-		{
-			float cos = 1, sin = 0;
-			if (localAngle != 0) {
-				cos = (float)Math.Cos(localAngle * Math.PI / 180.0);
-				sin = (float)Math.Sin(localAngle * Math.PI / 180.0);
-			}
-			a = cos * localScl.x;
-			b = -sin * localScl.y;
-			c = sin * localScl.x;
-			d = cos * localScl.y;
-			tx = localPos.x;
-			ty = localPos.y;
-			if (parentTransform != null) {
-				float pa, pb, pc, pd, ptx, pty;
-				parentTransform.Matrix(out pa, out pb, out pc, out pd, out ptx, out pty);
-				float na = pa * a + pb * c, nb = pa * b + pb * d, nc = pc * a + pd * c, nd = pc * b + pd * d;
-				float ntx = pa * tx + pb * ty + ptx, nty = pc * tx + pd * ty + pty;
-				a = na;
-				b = nb;
-				c = nc;
-				d = nd;
-				tx = ntx;
-				ty = nty;
-			}
-		}
-
 		internal Vector3 LocalToWorld(Vector3 p)
 		{
 			p = new Vector3(p.x * localScl.x, p.y * localScl.y, p.z * localScl.z);
