@@ -87,10 +87,11 @@ public static class Scenes
 		return obj;
 	}
 
-	static GameObject camera(float x, float y)
+	// the scene's camera, and the digit prefab and sprites that its texts use
+	static GameObject camera()
 	{
-		GameObject obj = create("Main Camera", null, x, y);
-		obj.transform.position = new Vector3(x, y, -10);
+		GameObject obj = create("Main Camera", null, 0, 0);
+		obj.transform.position = new Vector3(0, 0, -10);
 		obj.tag = "MainCamera";
 		obj.AddComponent<Camera>().orthographicSize = 2.5f;
 		digitSprites = sprites("digit", 10);
@@ -121,7 +122,7 @@ public static class Scenes
 	// title_screen: the logo, play, the options with the four services buttons, the settings cog and its popup
 	static void buildTitle()
 	{
-		GameObject cam = camera(0, 0);
+		GameObject cam = camera();
 		create("SoundManager", null, 0, 0).AddComponent<SoundManager>();
 		create("AdsManager", null, 0, 0).AddComponent<AdsManager>();
 
@@ -165,7 +166,7 @@ public static class Scenes
 	{
 		GameController game = create("GameController", null, 0, 0).AddComponent<GameController>();
 		game.changingRoomTimer = 1;	// the start room is entered as a new room: its doors, music and exits
-		GameObject cam = camera(0, 0);
+		GameObject cam = camera();
 
 		game.tileSprites = sprites("wall", 140);
 		game.backgroundSprites = sprites("background", 66);

@@ -17,7 +17,7 @@ public class RoomData
 	public const int COLUMNS = 14;
 	public const int ROWS = 24;
 
-	// the tile that each character of a room file's grid stands for: name, rotation, variant
+	// the tile that each character of a room file's grid stands for: name, rotation
 	static string[] legend = {
 		"# 1", "= 2", ": back_1", "c coin", "^ spikes", "t spike_trap", "m mine", "i icicle",
 		"< cannon 0", "s spring", "x crumble", "o moving_tile", "~ cloud", "e cctv", "* neon_star", "d tile_door"
@@ -110,8 +110,7 @@ public class RoomData
 
 			string[] words = legend[i].Substring(2).Split(' ');
 			Tile tile = new Tile();
-			bool wall = words[0] == "tile_small" || char.IsDigit(words[0][0]);
-			int variant = wall ? 0 : (words.Length > 2 ? int.Parse(words[2]) : 1);
+			int variant = char.IsDigit(words[0][0]) ? 0 : 1;	// walls are numbered
 			tile.setup(null, x, y, words.Length > 1 ? int.Parse(words[1]) : 0, false, words[0], variant);
 			return tile;
 		}
