@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -70,6 +71,16 @@ public class Play : IDisposable
 		frames(15);
 		click("play_button");
 		frames(15);
+	}
+
+	// a new game, then "game" loaded again in that room, as a continue leaves the run
+	public void continueIn(string room, bool flipped = false)
+	{
+		newGame();
+		Persistent p = Persistent.instance;
+		p.currentRoomData = p.sideTopRooms.Concat(p.sideBottomRooms).Concat(p.topRooms).First(r => r.roomName == room);
+		p.currentRoomIsFlipped = flipped;
+		GameController.instance.transition.fadeIn(TransitionController.GAME);
 	}
 
 	public static GameObject find(string name)

@@ -9,11 +9,7 @@ public class TileTests
 	static Play start(string name, bool flipped = false)
 	{
 		Play play = new Play();
-		play.newGame();
-		Persistent p = Persistent.instance;
-		p.currentRoomData = p.sideTopRooms.Concat(p.sideBottomRooms).Concat(p.topRooms).First(r => r.roomName == name);
-		p.currentRoomIsFlipped = flipped;
-		GameController.instance.transition.fadeIn("game");
+		play.continueIn(name, flipped);
 		play.until(() => GameController.instance.currentRoom.name == name && Time.timeScale > 0);
 		return play;
 	}

@@ -147,9 +147,7 @@ public class TitleTests
 	public void PauseIsRefusedDuringTheCountdown()
 	{
 		using (Play play = new Play()) {
-			play.newGame();
-			Persistent.instance.currentRoomData = Persistent.instance.sideTopRooms[0];	// as a continue leaves it
-			GameController.instance.transition.fadeIn(TransitionController.GAME);
+			play.continueIn("ledges");
 			play.frames(30);
 			play.key("Escape");
 			Engine.ApplicationPause(true);
