@@ -1,5 +1,5 @@
 // Starts Platform Panic on the engine stand-in at title_screen and runs the commands typed on standard
-// input, one a line, until its end: frames N, key NAME, type TEXT, click NAME, pause, show [TEXT].
+// input, one a line, until its end: frames N, key NAME, type TEXT, click NAME, pause, swipe DX DY, show [TEXT].
 using System;
 using UnityEngine;
 
@@ -40,6 +40,10 @@ public static class Program
 			case "pause":
 				Engine.ApplicationPause(true);
 				break;
+			case "swipe":
+				string[] distance = argument.Split(' ');
+				swipe(float.Parse(distance[0]), float.Parse(distance[1]));
+				break;
 			case "show":
 				show(argument);
 				break;
@@ -66,6 +70,19 @@ public static class Program
 		}
 		Console.WriteLine("no button: " + name);
 		return false;
+	}
+
+	// a touch that begins at the screen's centre, moves by dx, dy pixels and ends, a frame each
+	public static void swipe(float dx, float dy)
+	{
+		Vector2 start = new Vector2(Screen.width / 2, Screen.height / 2);
+		Vector2 end = start + new Vector2(dx, dy);
+		Engine.SetTouches(new Touch { position = start, phase = TouchPhase.Began });
+		Engine.Frame();
+		Engine.SetTouches(new Touch { position = end, phase = TouchPhase.Moved });
+		Engine.Frame();
+		Engine.SetTouches(new Touch { position = end, phase = TouchPhase.Ended });
+		Engine.Frame();
 	}
 
 	// each active object with an enabled sprite, or a TextComponent, whose name holds the text

@@ -215,6 +215,7 @@ public static class Scenes
 		tutorial.triangleVerticalSprites = sprites("triangle_vertical", 17);
 		tutorial.keysSprites = sprites("keys", 1);
 		tutorial.trianglePrefab = prefab(create("triangle", null, 0, 0, new Sprite("triangle")));
+		tutorial.renderer.enabled = false;	// Tutorial shows the hand when it appears
 		game.tutorial = tutorial;
 
 		character();

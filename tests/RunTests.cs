@@ -20,14 +20,6 @@ public class RunTests
 		return tiles(room).Where(t => Mathf.Abs(t.transform.localPosition.x - column * 0.25f) < 0.01f && Mathf.Abs(t.transform.localPosition.y + row * 0.25f) < 0.01f).ToArray();
 	}
 
-	static void swipe(float x, float y)
-	{
-		Engine.SetTouches(new Touch { position = new Vector2(300, 300), phase = TouchPhase.Began });
-		Engine.Frame();
-		Engine.SetTouches(new Touch { position = new Vector2(300 + x, 300 + y), phase = TouchPhase.Moved });
-		Engine.Frame();
-	}
-
 	static bool landed()
 	{
 		return Play.character.transform.position.y < -5.49f;
@@ -46,6 +38,7 @@ public class RunTests
 			Assert.Equal(Persistent.instance.currentRoomData.tGrid.Cast<Tile>().Count(t => t != null), room.transform.childCount);
 			Assert.InRange(activeCoins(room), 1, 3);
 			Assert.Equal(0, GameController.instance.scoreText.getValue());
+			Assert.False(GameController.instance.tutorial.renderer.enabled);	// until the hand first shows
 
 			float top = Play.character.transform.position.y;
 			play.until(landed, 150);
@@ -76,15 +69,15 @@ public class RunTests
 			Assert.True(c.goingLeft);
 			play.frames(1);
 			Assert.True(c.transform.localScale.x < 0 && c.rightCheck.position.x < c.transform.position.x);
-			swipe(40, 0);
+			Program.swipe(40, 0);
 			Assert.False(c.goingLeft);
 			play.frames(1);
 			Assert.True(c.transform.localScale.x > 0 && c.rightCheck.position.x > c.transform.position.x);
-			swipe(-40, 0);
+			Program.swipe(-40, 0);
 			Assert.True(c.goingLeft);
 			play.key("RightArrow");
 			Assert.False(c.goingLeft);
-			swipe(0, 40);
+			Program.swipe(0, 40);
 			Assert.True(c.rigidbody2D.velocity.y > 3);
 			play.until(landed);
 			play.frames(2);
