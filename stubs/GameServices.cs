@@ -1,20 +1,12 @@
 // Stand-in for the ads, analytics, leaderboard, achievements, share, billing, sign-in and exit-confirm
 // plug-in that the game calls as GameServices. No such service is reached here: each call is printed,
-// sign-in only changes a flag, and billing answers every purchase unpaid.
+// sign-in only changes a flag, and billing gives no prices and answers every purchase unpaid.
 using UnityEngine;
 
 public static class GameServices
 {
 	static bool adLoaded;
 	static bool signedIn;
-
-	static GameServices()
-	{
-		// the store's product details, as the billing service hands them to the game
-		StorePanel.tierPrices["com.ralnozo.platformpanic.buycoins1"] = "$0.99";
-		StorePanel.tierPrices["com.ralnozo.platformpanic.buycoins2"] = "$2.99";
-		StorePanel.tierPrices["com.ralnozo.platformpanic.buycoins3"] = "$9.99";
-	}
 
 	static void print(string call, params object[] args)
 	{

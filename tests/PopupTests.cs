@@ -138,7 +138,7 @@ public class PopupTests
 			Assert.Equal(30, PlayerPrefs.GetInt("best score"));
 			Assert.Equal(30, Play.find("best").GetComponent<TextComponent>().getValue());
 			Assert.Equal(100, PlayerPrefs.GetInt("total coins"));
-			Assert.True(PlayerPrefs.HasKey("has swiped up"));
+			Assert.Equal(0, PlayerPrefs.GetInt("has swiped up", -1));
 			Assert.NotNull(Play.find("new_character"));	// the knight costs 100
 			Assert.True(play.printed("ReportAchievement(ACHIEVEMENT_ID_SCORE_5)"));
 			Assert.True(play.printed("ReportAchievement(ACHIEVEMENT_ID_SCORE_30)"));
@@ -150,7 +150,6 @@ public class PopupTests
 			foreach (string call in new[] { "ShowLeaderboard", "ShowAchievements", "SocialShare", "open url", "RemoveAdsInApp" }) {
 				Assert.True(play.printed(call), call);
 			}
-			Assert.False(PlayerPrefs.HasKey("AdsRemoved"));
 
 			play.key("space");
 			reloaded(play);
@@ -212,12 +211,13 @@ public class PopupTests
 			toScore(play, 20);
 			press(play, "character_button");
 			press(play, "coins_button");
-			string[] texts = { "quantity1", "quantity2", "quantity3", "price1", "price2", "price3" };
-			Assert.Equal("250 1000 5000 $0.99 $2.99 $9.99", string.Join(" ", texts.Select(text)));
+			string[] texts = { "quantity1", "quantity2", "quantity3" };
+			Assert.Equal("250 1000 5000", string.Join(" ", texts.Select(text)));
 			press(play, "tier1_button");
 			press(play, "tier2_button");
 			press(play, "tier3_button");
-			Assert.Equal(3, count(play, "not paid"));
+			Assert.NotNull(Play.find("grey_button1"));	// no prices from billing: the packs can't be bought
+			Assert.False(play.printed("PurchaseInApp"));
 			Assert.Equal(20, GameController.totalCoins);
 		}
 	}

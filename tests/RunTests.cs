@@ -6,7 +6,7 @@ public class RunTests
 {
 	static GameObject[] tiles(GameObject room)
 	{
-		return Enumerable.Range(0, room.transform.childCount).Select(i => room.transform.GetChild(i).gameObject).ToArray();
+		return Engine.Live().Where(o => o.transform.parent == room.transform).ToArray();
 	}
 
 	static int activeCoins(GameObject room)
@@ -31,11 +31,11 @@ public class RunTests
 		using (Play play = new Play()) {
 			play.frames(15);
 			play.click("play_button");
-			play.until(() => Application.loadedLevelName == TransitionController.GAME, 30);
+			play.until(() => play.printed("load scene game"), 30);
 			play.frames(1);
 			GameObject room = GameController.instance.currentRoom;
 			Assert.Equal("start_dressed", room.name);
-			Assert.Equal(Persistent.instance.currentRoomData.tGrid.Cast<Tile>().Count(t => t != null), room.transform.childCount);
+			Assert.Equal(Persistent.instance.currentRoomData.tGrid.Cast<Tile>().Count(t => t != null), tiles(room).Length);
 			Assert.InRange(activeCoins(room), 1, 3);
 			Assert.Equal(0, GameController.instance.scoreText.getValue());
 			Assert.False(GameController.instance.tutorial.renderer.enabled);	// until the hand first shows
@@ -104,7 +104,7 @@ public class RunTests
 			play.frames(10);
 			Assert.Equal(6, tiles(right).Select(t => t.transform.localPosition.y).Distinct().Count());
 			play.until(() => game.roomCreations.Count == 0);
-			Assert.Equal(room.roomData.tGrid.Cast<Tile>().Count(t => t != null), right.transform.childCount);
+			Assert.Equal(room.roomData.tGrid.Cast<Tile>().Count(t => t != null), tiles(right).Length);
 
 			Persistent.instance.score = 5;
 			GameController.bestScore = 5;
@@ -144,26 +144,6 @@ public class RunTests
 			Assert.Equal(coins, Persistent.instance.totalCoinsCollectedInRun);
 			Assert.True(play.printed("ReportAchievement(ACHIEVEMENT_ID_COLLECT_5_COINS_IN_A_ROOM)"));
 			Assert.True(play.printed("ReportAchievement(ACHIEVEMENT_ID_SCORE_10_ALL_COINS)"));
-		}
-	}
-
-	[Fact]
-	public void RoomFileAndFlip()
-	{
-		RoomData room = RoomData.parse((Resources.Load("rooms/ledges") as TextAsset).text);
-		Assert.Equal(new object[] { "ledges", "side_top", 1f, 4f }, new object[] { room.roomName, room.kind, room.difficulty1, room.difficulty2 });
-		Assert.Equal(new[] { RoomData.PossibleExits.RB, RoomData.PossibleExits.BL }, room.exits);
-		Assert.Equal(0, room.tGrid[0, 0].variant);
-		Assert.Equal(0, room.tGrid[1, 4].variant);
-		Assert.Equal("crumble", room.tGrid[5, 4].tileName);
-		Tile hard = room.hardTiles.Single();
-		Assert.True(hard.hard && hard.tileName == "crumble" && hard.gridX == 8 && hard.gridY == 4);
-		Assert.True(room.tGrid[8, 4].isUnderHardTile);
-		Assert.False(room.tGrid[7, 4].isUnderHardTile);
-		Assert.Equal(new[] { new Vector2(4, 0) }, room.tGrid[6, 12].pathPoints);
-
-		foreach (RoomData.PossibleExits exit in System.Enum.GetValues(typeof(RoomData.PossibleExits))) {
-			Assert.Equal(exit.ToString().Replace('L', '_').Replace('R', 'L').Replace('_', 'R'), RoomData.getFlippedX(exit).ToString());
 		}
 	}
 

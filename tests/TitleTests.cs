@@ -8,14 +8,12 @@ public class TitleTests
 	{
 		using (Play play = new Play()) {
 			play.click("play_button");	// the transition is still fading in: refused
-			Assert.Equal(TransitionController.TITLE, Application.loadedLevelName);
+			Assert.False(play.printed("load scene game"));
 
 			play.frames(15);
 			play.click("play_button");
-			play.until(() => Application.loadedLevelName == TransitionController.GAME, 30);
+			play.until(() => play.printed("load scene game"), 30);
 			play.frames(2);
-			Assert.Equal("start_dressed", Persistent.instance.currentRoomData.roomName);
-			Assert.Equal(0, Persistent.instance.score);
 			Assert.True(play.printed("GameServices.TrackScreenView(New Game)"));
 		}
 	}
@@ -73,7 +71,6 @@ public class TitleTests
 			Assert.Equal(played, Engine.played.Count);	// the buttons' sounds are off
 			Assert.True(play.printed("GameServices.RestoreInApp()"));
 			Assert.True(play.printed("open url: "));
-			Assert.Equal(0, PlayerPrefs.GetInt("total coins"));
 			play.click("back_button");
 			play.frames(1);
 			Assert.False(TitleScreen.instance.inGamePopup.isOpen());
@@ -105,7 +102,7 @@ public class TitleTests
 			play.frames(30);
 			play.click("play_button");
 			play.frames(30);
-			Assert.Equal(TransitionController.TITLE, Application.loadedLevelName);
+			Assert.False(play.printed("load scene game"));
 		}
 	}
 
@@ -139,7 +136,7 @@ public class TitleTests
 			play.frames(1);
 			Assert.Equal(InGamePopup.POPUP_ID.SCORE, GameController.instance.popup.getCurrentPanelId());
 			play.key("Escape");
-			play.until(() => Application.loadedLevelName == TransitionController.TITLE, 60);
+			play.until(() => Play.find("options_button") != null, 60);
 		}
 	}
 

@@ -40,7 +40,6 @@ namespace UnityEngine
 			internal MonoBehaviour owner;
 			internal IEnumerator body;
 			internal int frame;
-			internal Coroutine handle;
 		}
 
 		public static void RegisterScene(string name, Action build)
@@ -214,7 +213,6 @@ namespace UnityEngine
 			Time.time = 0;
 			Time.deltaTime = 0.02f;
 			Time.fixedDeltaTime = 0.02f;
-			Application.loadedLevelName = "";
 			Random.seed = 12345;
 		}
 
@@ -240,7 +238,6 @@ namespace UnityEngine
 				}
 			}
 			Compact();
-			Application.loadedLevelName = name;
 			building = true;
 			try {
 				build();
@@ -311,19 +308,9 @@ namespace UnityEngine
 			if (o.destroyed) {
 				return;
 			}
-			GameObject go = o as GameObject;
-			Component c = o as Component;
-			if (go != null) {
-				go.transform.Attach(null);
-				MarkDestroyed(go);
-			}
-			else if (c != null && !(c is Transform)) {
-				c.destroyed = true;
-				c.gameObject.components.RemoveAll(x => ReferenceEquals(x, c));
-			}
-			else if (c == null) {
-				o.destroyed = true;
-			}
+			GameObject go = (GameObject)o;
+			go.transform.Attach(null);
+			MarkDestroyed(go);
 		}
 
 		static void Compact()
@@ -376,13 +363,12 @@ namespace UnityEngine
 			Console.Error.WriteLine(e.StackTrace);
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator body)
+		internal static void StartCoroutine(MonoBehaviour owner, IEnumerator body)
 		{
-			Routine r = new Routine { owner = owner, body = body, handle = new Coroutine() };
+			Routine r = new Routine { owner = owner, body = body };
 			if (Resume(r)) {
 				routines.Add(r);
 			}
-			return r.handle;
 		}
 
 		// Runs the coroutine to its next yield; false once it is over
@@ -398,7 +384,6 @@ namespace UnityEngine
 			}
 			r.frame = frameCount;
 			if (!more) {
-				r.handle.done = true;
 				routines.Remove(r);
 			}
 			return more;
@@ -412,9 +397,6 @@ namespace UnityEngine
 			}
 			if (waitFor is AsyncOperation) {
 				return ((AsyncOperation)waitFor).isDone;
-			}
-			if (waitFor is Coroutine) {
-				return ((Coroutine)waitFor).done;
 			}
 			return frameCount > r.frame;
 		}

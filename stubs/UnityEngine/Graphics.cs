@@ -24,14 +24,6 @@ namespace UnityEngine
 
 	public sealed class Texture2D : Object
 	{
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
-
-		public int width { get; private set; }
-		public int height { get; private set; }
 	}
 
 	public sealed class TextAsset : Object
@@ -57,11 +49,6 @@ namespace UnityEngine
 
 		public int sortingLayerID { get; set; }
 		public int sortingOrder { get; set; }
-
-		public virtual Bounds bounds
-		{
-			get { return new Bounds(transform.position, Vector3.zero); }
-		}
 	}
 
 	public sealed class SpriteRenderer : Renderer
@@ -70,13 +57,10 @@ namespace UnityEngine
 		public Color color { get; set; } = Color.white;
 
 		// The sprite's size times the object's scale, around its position
-		public override Bounds bounds
+		public Bounds bounds
 		{
 			get
 			{
-				if (sprite == null) {
-					return base.bounds;
-				}
 				Vector3 size = sprite.bounds.size;
 				Vector3 scale = transform.lossyScale;
 				return new Bounds(transform.position, new Vector3(size.x * Math.Abs(scale.x), size.y * Math.Abs(scale.y), 0));

@@ -8,12 +8,9 @@ namespace UnityEngine
 	{
 		None = 0,
 		Backspace = 8,
-		Return = 13,
 		Escape = 27,
 		Space = 32,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
 		UpArrow = 273,
-		DownArrow = 274,
 		RightArrow = 275,
 		LeftArrow = 276
 	}
@@ -22,9 +19,7 @@ namespace UnityEngine
 	{
 		Began,
 		Moved,
-		Stationary,
-		Ended,
-		Canceled
+		Ended
 	}
 
 	public struct Touch
@@ -44,20 +39,15 @@ namespace UnityEngine
 		internal static Touch[] touchList = new Touch[0];
 
 		static readonly Dictionary<string, KeyCode> names = new Dictionary<string, KeyCode> {
-			{ "space", KeyCode.Space }, { "backspace", KeyCode.Backspace }, { "escape", KeyCode.Escape },
-			{ "return", KeyCode.Return }, { "up", KeyCode.UpArrow }, { "down", KeyCode.DownArrow },
-			{ "left", KeyCode.LeftArrow }, { "right", KeyCode.RightArrow }
+			{ "space", KeyCode.Space }, { "backspace", KeyCode.Backspace }
 		};
 
-		// A Unity key string ("space", "up", "a") or a KeyCode name ("UpArrow"); None if neither
+		// A Unity key string ("space", "backspace") or a KeyCode name ("UpArrow"); None if neither
 		internal static KeyCode Parse(string name)
 		{
 			KeyCode key;
 			if (names.TryGetValue(name, out key)) {
 				return key;
-			}
-			if (name.Length == 1 && name[0] >= 'a' && name[0] <= 'z') {
-				return KeyCode.A + (name[0] - 'a');
 			}
 			return Enum.TryParse(name, false, out key) ? key : KeyCode.None;
 		}
@@ -71,7 +61,6 @@ namespace UnityEngine
 			touchList = new Touch[0];
 		}
 
-		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKey(string name) { return keys.Contains(Parse(name)); }
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKeyDown(string name) { return keys.Contains(Parse(name)); }

@@ -14,7 +14,7 @@ namespace UnityEngine
 		[NonSerialized] internal bool destroyed;
 		[NonSerialized] string objectName = "";
 
-		public virtual string name
+		public string name
 		{
 			get { return objectName; }
 			set { objectName = value; }
@@ -59,16 +59,7 @@ namespace UnityEngine
 			if (ReferenceEquals(original, null)) {
 				throw new ArgumentException("The Object you want to instantiate is null.");
 			}
-			if (original is GameObject || original is Component) {
-				GameObject source = original as GameObject ?? ((Component)original).gameObject;
-				Dictionary<Object, Object> map;
-				Clone.Hierarchy(source, out map);
-				return map[original];
-			}
-			Object copy = (Object)original.MemberwiseClone();
-			copy.id = ++nextId;
-			copy.name = original.name + "(Clone)";
-			return copy;
+			return Clone.Hierarchy((GameObject)original);
 		}
 
 		public static void Destroy(Object obj)
@@ -80,10 +71,7 @@ namespace UnityEngine
 
 		public static void DontDestroyOnLoad(Object obj)
 		{
-			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-			if (go != null) {
-				go.transform.root.gameObject.dontDestroy = true;
-			}
+			((GameObject)obj).transform.root.gameObject.dontDestroy = true;
 		}
 	}
 
@@ -97,10 +85,6 @@ namespace UnityEngine
 
 		public string tag = "Untagged";
 		public int layer;
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name)
 		{
@@ -185,13 +169,7 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return go.transform; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
-
-		public override string name
-		{
-			get { return go.name; }
-			set { go.name = value; }
-		}
+		public string tag { get { return go.tag; } }
 
 		public Renderer renderer { get { return go.renderer; } }
 		public Rigidbody2D rigidbody2D { get { return go.rigidbody2D; } }
@@ -200,11 +178,6 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : Component
 		{
 			return go.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return go.GetComponent(type);
 		}
 	}
 
@@ -224,39 +197,25 @@ namespace UnityEngine
 		[NonSerialized] internal bool awoken;
 		[NonSerialized] internal bool started;
 
-		public Coroutine StartCoroutine(IEnumerator routine)
+		public void StartCoroutine(IEnumerator routine)
 		{
-			return Engine.StartCoroutine(this, routine);
+			Engine.StartCoroutine(this, routine);
 		}
 
-		public Coroutine StartCoroutine(string methodName)
+		public void StartCoroutine(string methodName)
 		{
 			MethodInfo m = Engine.FindMethod(GetType(), methodName);
 			if (m == null) {
 				Console.Error.WriteLine("Coroutine '" + methodName + "' couldn't be started: no such method on " + GetType().Name);
-				return null;
+				return;
 			}
-			return StartCoroutine((IEnumerator)m.Invoke(this, null));
+			StartCoroutine((IEnumerator)m.Invoke(this, null));
 		}
 
 		public void Invoke(string methodName, float time)
 		{
 			Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Time.time + time });
 		}
-	}
-
-	public sealed class Coroutine
-	{
-		internal bool done;
-
-		internal Coroutine()
-		{
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute
-	{
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -268,9 +227,9 @@ namespace UnityEngine
 	// serialized state, re-pointing references into the cloned hierarchy at the clones.
 	static class Clone
 	{
-		internal static GameObject Hierarchy(GameObject source, out Dictionary<Object, Object> map)
+		internal static GameObject Hierarchy(GameObject source)
 		{
-			map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			List<Component[]> pairs = new List<Component[]>();
 			GameObject root = Copy(source, null, map, pairs);
 			root.name = source.name + "(Clone)";
@@ -314,7 +273,7 @@ namespace UnityEngine
 			return go;
 		}
 
-		// Game scripts: public and [SerializeField] fields; the engine's own components: all their state.
+		// Game scripts: public fields; the engine's own components: all their state.
 		static void Fields(Component source, Component target, Dictionary<Object, Object> map)
 		{
 			for (Type t = source.GetType(); t != typeof(Component); t = t.BaseType) {
@@ -323,7 +282,7 @@ namespace UnityEngine
 					if (f.IsDefined(typeof(NonSerializedAttribute), false)) {
 						continue;
 					}
-					if (!engine && (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)))) {
+					if (!engine && (f.IsInitOnly || !f.IsPublic)) {
 						continue;
 					}
 					object copy;

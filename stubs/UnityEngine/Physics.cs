@@ -7,7 +7,6 @@ namespace UnityEngine
 	public sealed class Rigidbody2D : Component
 	{
 		public Vector2 velocity { get; set; }
-		public float gravityScale { get; set; } = 1f;
 	}
 
 	public class Collider2D : Behaviour
@@ -117,10 +116,10 @@ namespace UnityEngine
 			{
 				collider = c;
 				Bounds b = c.bounds;
-				minX = b.center.x - b.size.x / 2;
-				maxX = b.center.x + b.size.x / 2;
-				minY = b.center.y - b.size.y / 2;
-				maxY = b.center.y + b.size.y / 2;
+				minX = b.min.x;
+				maxX = b.max.x;
+				minY = b.min.y;
+				maxY = b.max.y;
 			}
 
 			internal float OverlapX(Box o) { return Math.Min(maxX, o.maxX) - Math.Max(minX, o.minX); }
@@ -171,7 +170,7 @@ namespace UnityEngine
 				GameObject go = rb.gameObject;
 				Transform t = rb.transform;
 				Vector2 v = rb.velocity;
-				v.y += Gravity * rb.gravityScale * dt;
+				v.y += Gravity * dt;
 
 				List<Collider2D> own = colliders.FindAll(c => c.gameObject == go);
 				List<Collider2D> solids = own.FindAll(c => !c.isTrigger);

@@ -37,8 +37,6 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static string loadedLevelName { get; internal set; } = "";
-
 		// The scene is loaded at the end of the current frame
 		public static void LoadLevel(string name)
 		{
@@ -69,7 +67,7 @@ namespace UnityEngine
 		}
 	}
 
-	// Assets by path: those the host registers, else text files under the Resources folder
+	// Assets by path: those the host registers; a folder's text files under the Resources folder
 	public static class Resources
 	{
 		public static string folder = Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -104,22 +102,10 @@ namespace UnityEngine
 		{
 			path = path.Trim('/');
 			Object asset;
-			if (registered.TryGetValue(path, out asset)) {
-				return asset;
-			}
-			string dir = Path.Combine(folder, Path.GetDirectoryName(path) ?? "");
-			if (Directory.Exists(dir)) {
-				string name = Path.GetFileName(path);
-				foreach (string file in Directory.GetFiles(dir).OrderBy(f => f, StringComparer.Ordinal)) {
-					if (Path.GetFileNameWithoutExtension(file) == name) {
-						return Text(file);
-					}
-				}
-			}
-			return null;
+			return registered.TryGetValue(path, out asset) ? asset : null;
 		}
 
-		// The folder's text assets by file name, then the assets registered in it
+		// The folder's text assets by file name
 		public static Object[] LoadAll(string path)
 		{
 			path = path.Trim('/');
@@ -128,11 +114,6 @@ namespace UnityEngine
 			if (Directory.Exists(dir)) {
 				foreach (string file in Directory.GetFiles(dir).OrderBy(f => Path.GetFileName(f), StringComparer.Ordinal)) {
 					found.Add(Text(file));
-				}
-			}
-			foreach (KeyValuePair<string, Object> p in registered.OrderBy(p => p.Key, StringComparer.Ordinal)) {
-				if (Path.GetDirectoryName(p.Key).Replace('\\', '/') == path) {
-					found.Add(p.Value);
 				}
 			}
 			return found.ToArray();
@@ -175,33 +156,12 @@ namespace UnityEngine
 							if (parts.Length != 3) {
 								continue;
 							}
-							string key = Unescape(parts[1]), value = Unescape(parts[2]);
-							values[key] = parts[0] == "i" ? (object)int.Parse(value, CultureInfo.InvariantCulture) : value;
+							values[parts[1]] = parts[0] == "i" ? (object)int.Parse(parts[2], CultureInfo.InvariantCulture) : parts[2];
 						}
 					}
 				}
 				return values;
 			}
-		}
-
-		static string Escape(string s)
-		{
-			return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
-		}
-
-		static string Unescape(string s)
-		{
-			StringBuilder b = new StringBuilder();
-			for (int i = 0; i < s.Length; i++) {
-				if (s[i] == '\\' && i + 1 < s.Length) {
-					char c = s[++i];
-					b.Append(c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c);
-				}
-				else {
-					b.Append(s[i]);
-				}
-			}
-			return b.ToString();
 		}
 
 		public static int GetInt(string key, int defaultValue = 0)
@@ -228,17 +188,12 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static bool HasKey(string key)
-		{
-			return Values.ContainsKey(key);
-		}
-
 		public static void Save()
 		{
 			StringBuilder b = new StringBuilder();
 			foreach (KeyValuePair<string, object> p in Values) {
 				string value = Convert.ToString(p.Value, CultureInfo.InvariantCulture);
-				b.Append(p.Value is int ? "i" : "s").Append('\t').Append(Escape(p.Key)).Append('\t').Append(Escape(value)).Append('\n');
+				b.Append(p.Value is int ? "i" : "s").Append('\t').Append(p.Key).Append('\t').Append(value).Append('\n');
 			}
 			File.WriteAllText(file, b.ToString());
 		}
@@ -281,7 +236,7 @@ namespace UnityEngine
 			get
 			{
 				if (done && failure == null && image == null) {
-					image = new Texture2D(2, 2);
+					image = new Texture2D();
 				}
 				return image;
 			}

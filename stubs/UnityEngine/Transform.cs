@@ -150,15 +150,5 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public int childCount
-		{
-			get { return children.Count; }
-		}
-
-		public Transform GetChild(int index)
-		{
-			return children[index];
-		}
 	}
 }

@@ -27,12 +27,12 @@ public class RoomData
 	public string kind;
 	public float difficulty1;
 	public float difficulty2;
-	public List<PossibleExits> exits = new List<PossibleExits>();
+	public List<PossibleExits> exits = new List<PossibleExits> ();
 
 	public Tile[,] tGrid = new Tile[COLUMNS, ROWS];
-	public List<Tile> hardTiles = new List<Tile>();
+	public List<Tile> hardTiles = new List<Tile> ();
 
-	public static PossibleExits getFlippedX(PossibleExits exit)
+	public static PossibleExits getFlippedX (PossibleExits exit)
 	{
 		switch (exit) {
 			case PossibleExits.LT: return PossibleExits.RT;
@@ -47,12 +47,12 @@ public class RoomData
 	// Reads a room file: "key value" lines (name, kind, difficulty, exits), "grid" and its 24 rows,
 	// then "hard column row tile" for the tiles of the hard version and
 	// "path column row dx dy dx dy ..." for the path of a moving tile, in tiles from where it starts
-	public static RoomData parse(string text)
+	public static RoomData parse (string text)
 	{
-		RoomData room = new RoomData();
-		string[] lines = text.Replace("\r", "").Split('\n');
+		RoomData room = new RoomData ();
+		string[] lines = text.Replace ("\r", "").Split ('\n');
 		for (int l = 0; l < lines.Length; l++) {
-			string[] words = lines[l].Split(new char[] {' '}, System.StringSplitOptions.RemoveEmptyEntries);
+			string[] words = lines[l].Split (new char[] {' '}, System.StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0) {
 				continue;
 			}
@@ -65,35 +65,35 @@ public class RoomData
 					room.kind = words[1];
 					break;
 				case "difficulty":
-					room.difficulty1 = float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture);
-					room.difficulty2 = float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture);
+					room.difficulty1 = float.Parse (words[1], System.Globalization.CultureInfo.InvariantCulture);
+					room.difficulty2 = float.Parse (words[2], System.Globalization.CultureInfo.InvariantCulture);
 					break;
 				case "exits":
 					for (int i = 1; i < words.Length; i++) {
-						room.exits.Add((PossibleExits)System.Enum.Parse(typeof(PossibleExits), words[i]));
+						room.exits.Add ((PossibleExits)System.Enum.Parse (typeof (PossibleExits), words[i]));
 					}
 					break;
 				case "grid":
 					for (int y = 0; y < ROWS; y++) {
 						string row = lines[l + 1 + y];
 						for (int x = 0; x < COLUMNS && x < row.Length; x++) {
-							room.tGrid[x, y] = createTile(row[x], x, y);
+							room.tGrid[x, y] = createTile (row[x], x, y);
 						}
 					}
 					l += ROWS;
 					break;
 				case "hard":
-					Tile hardTile = createTile(words[3][0], int.Parse(words[1]), int.Parse(words[2]));
+					Tile hardTile = createTile (words[3][0], int.Parse (words[1]), int.Parse (words[2]));
 					hardTile.hard = true;
-					room.hardTiles.Add(hardTile);
+					room.hardTiles.Add (hardTile);
 					if (room.tGrid[hardTile.gridX, hardTile.gridY] != null) {
 						room.tGrid[hardTile.gridX, hardTile.gridY].isUnderHardTile = true;
 					}
 					break;
 				case "path":
-					Tile tile = room.tGrid[int.Parse(words[1]), int.Parse(words[2])];
+					Tile tile = room.tGrid[int.Parse (words[1]), int.Parse (words[2])];
 					for (int i = 3; i + 1 < words.Length; i += 2) {
-						tile.addPathPoint(new Vector2(float.Parse(words[i], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[i + 1], System.Globalization.CultureInfo.InvariantCulture)));
+						tile.addPathPoint (new Vector2 (float.Parse (words[i], System.Globalization.CultureInfo.InvariantCulture), float.Parse (words[i + 1], System.Globalization.CultureInfo.InvariantCulture)));
 					}
 					break;
 			}
@@ -101,31 +101,31 @@ public class RoomData
 		return room;
 	}
 
-	static Tile createTile(char c, int x, int y)
+	static Tile createTile (char c, int x, int y)
 	{
 		for (int i = 0; i < legend.Length; i++) {
 			if (legend[i][0] != c) {
 				continue;
 			}
 
-			string[] words = legend[i].Substring(2).Split(' ');
-			Tile tile = new Tile();
-			int variant = char.IsDigit(words[0][0]) ? 0 : 1;	// walls are numbered
-			tile.setup(null, x, y, words.Length > 1 ? int.Parse(words[1]) : 0, false, words[0], variant);
+			string[] words = legend[i].Substring (2).Split (' ');
+			Tile tile = new Tile ();
+			int variant = char.IsDigit (words[0][0]) ? 0 : 1;	// walls are numbered
+			tile.setup (null, x, y, words.Length > 1 ? int.Parse (words[1]) : 0, false, words[0], variant);
 			return tile;
 		}
 		return null;
 	}
 
 	// Starts building this room with its top-left corner at x, y: GameController builds it row by row
-	public GameObject launchRoomCreation(float x, float y, bool flipped, bool hard, bool allAtOnce)
+	public GameObject launchRoomCreation (float x, float y, bool flipped, bool hard, bool allAtOnce)
 	{
-		GameObject room = new GameObject(roomName);
-		room.transform.position = new Vector3(x, y, 0);
-		Room roomScript = room.AddComponent<Room>();
+		GameObject room = new GameObject (roomName);
+		room.transform.position = new Vector3 (x, y, 0);
+		Room roomScript = room.AddComponent<Room> ();
 		roomScript.roomData = this;
 
-		GameController.RoomCreation creation = new GameController.RoomCreation();
+		GameController.RoomCreation creation = new GameController.RoomCreation ();
 		creation.allAtOnce = allAtOnce;
 		creation.roomData = this;
 		creation.xOffset = x;
@@ -134,25 +134,25 @@ public class RoomData
 		creation.hard = hard;
 		creation.room = room;
 		creation.roomScript = roomScript;
-		GameController.instance.roomCreations.Add(creation);
+		GameController.instance.roomCreations.Add (creation);
 
 		return room;
 	}
 
 	// Creates the tiles of one row of the room
-	public void createRoomLine(GameController.RoomCreation creation, int row)
+	public void createRoomLine (GameController.RoomCreation creation, int row)
 	{
 		for (int x = 0; x < COLUMNS; x++) {
-			createTileObject(creation, tGrid[x, row]);
+			createTileObject (creation, tGrid[x, row]);
 		}
 		for (int i = 0; i < hardTiles.Count; i++) {
 			if (hardTiles[i].gridY == row) {
-				createTileObject(creation, hardTiles[i]);
+				createTileObject (creation, hardTiles[i]);
 			}
 		}
 	}
 
-	void createTileObject(GameController.RoomCreation creation, Tile tile)
+	void createTileObject (GameController.RoomCreation creation, Tile tile)
 	{
 		if (tile == null || (tile.hard && !creation.hard) || (tile.isUnderHardTile && creation.hard)) {
 			return;
@@ -160,52 +160,52 @@ public class RoomData
 
 		GameObject prefab;
 		if (tile.variant == 0) {
-			prefab = GameController.instance.getWallTile(tile.tileName, creation.roomFlippedX);
+			prefab = GameController.instance.getWallTile (tile.tileName, creation.roomFlippedX);
 		}
-		else if (tile.tileName.StartsWith("back_")) {
-			prefab = GameController.instance.getBackgroundTile(tile.tileName, creation.roomFlippedX);
+		else if (tile.tileName.StartsWith ("back_")) {
+			prefab = GameController.instance.getBackgroundTile (tile.tileName, creation.roomFlippedX);
 		}
 		else {
-			prefab = GameController.instance.getTilePrefab(tile.tileName);
+			prefab = GameController.instance.getTilePrefab (tile.tileName);
 		}
 
-		GameObject obj = Object.Instantiate(prefab) as GameObject;
-		obj.SetActive(true);
+		GameObject obj = Object.Instantiate (prefab) as GameObject;
+		obj.SetActive (true);
 		obj.transform.parent = creation.room.transform;
 		int column = creation.roomFlippedX ? COLUMNS - 1 - tile.gridX : tile.gridX;
-		obj.transform.localPosition = new Vector3(column * GameController.tileSize, -tile.gridY * GameController.tileSize, 0);
+		obj.transform.localPosition = new Vector3 (column * GameController.tileSize, -tile.gridY * GameController.tileSize, 0);
 
-		if (obj.GetComponent<Coin>()) {
-			obj.SetActive(false);
-			creation.coins.Add(obj);
+		if (obj.GetComponent<Coin> ()) {
+			obj.SetActive (false);
+			creation.coins.Add (obj);
 		}
-		if (obj.GetComponent<Door>()) {
-			creation.roomScript.doorTiles.Add(obj);
+		if (obj.GetComponent<Door> ()) {
+			creation.roomScript.doorTiles.Add (obj);
 		}
 
-		CannonTile cannon = obj.GetComponent<CannonTile>();
+		CannonTile cannon = obj.GetComponent<CannonTile> ();
 		if (cannon) {
-			cannon.setup(tile.rotation, creation.roomFlippedX, obj.transform.position, tile.variant);
+			cannon.setup (tile.rotation, creation.roomFlippedX, obj.transform.position, tile.variant);
 			// turn the cannon about the centre of its tile, toward where it fires
 			int r = tile.rotation;
 			if (creation.roomFlippedX) {
 				r = r == 0 ? 180 : (r == 180 ? 0 : -r);
 			}
-			obj.transform.RotateAround(obj.transform.position + new Vector3(GameController.tileSize / 2, -GameController.tileSize / 2, 0), Vector3.forward, r);
+			obj.transform.RotateAround (obj.transform.position + new Vector3 (GameController.tileSize / 2, -GameController.tileSize / 2, 0), Vector3.forward, r);
 		}
 
-		CCTV cctv = obj.GetComponent<CCTV>();
+		CCTV cctv = obj.GetComponent<CCTV> ();
 		if (cctv) {
-			cctv.setup(creation.roomFlippedX);
+			cctv.setup (creation.roomFlippedX);
 		}
 
-		EntityOnPath entity = obj.GetComponent<EntityOnPath>();
+		EntityOnPath entity = obj.GetComponent<EntityOnPath> ();
 		if (entity) {
-			entity.path.Clear();
-			entity.path.Add(Vector3.zero);
+			entity.path.Clear ();
+			entity.path.Add (Vector3.zero);
 			for (int i = 0; i < tile.pathPoints.Count; i++) {
 				float dx = tile.pathPoints[i].x * GameController.tileSize;
-				entity.path.Add(new Vector3(creation.roomFlippedX ? -dx : dx, -tile.pathPoints[i].y * GameController.tileSize, 0));
+				entity.path.Add (new Vector3 (creation.roomFlippedX ? -dx : dx, -tile.pathPoints[i].y * GameController.tileSize, 0));
 			}
 		}
 	}
