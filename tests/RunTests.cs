@@ -135,15 +135,16 @@ public class RunTests
 			play.newGame();
 			play.until(landed);
 			int coins = activeCoins(GameController.instance.currentRoom);
-			GameController.instance.coinsCollectedInLastRoom = 4;
 			Persistent.instance.score = 10;
 			Persistent.instance.totalCoinsInRun = coins;
 			play.until(() => Play.character.transform.position.x > 3);
 			Assert.Equal(coins, GameController.totalCoins);
 			Assert.Equal(coins, GameController.instance.coinText.getValue());
 			Assert.Equal(coins, Persistent.instance.totalCoinsCollectedInRun);
-			Assert.True(play.printed("ReportAchievement(ACHIEVEMENT_ID_COLLECT_5_COINS_IN_A_ROOM)"));
 			Assert.True(play.printed("ReportAchievement(ACHIEVEMENT_ID_SCORE_10_ALL_COINS)"));
+
+			play.until(() => play.printed("ReportAchievement(ACHIEVEMENT_ID_COLLECT_5_COINS_IN_A_ROOM)"), 300);
+			Assert.Equal("walkway", Persistent.instance.currentRoomData.roomName);
 		}
 	}
 
