@@ -73,7 +73,6 @@ namespace UnityEngine
 		public static string folder = Path.Combine(AppContext.BaseDirectory, "Resources");
 
 		static Dictionary<string, Object> registered = new Dictionary<string, Object>();
-		static Dictionary<string, TextAsset> texts = new Dictionary<string, TextAsset>();
 
 		// Host: makes an asset (a blank sprite, a silent clip) loadable by that path
 		public static void Register(string path, Object asset)
@@ -84,18 +83,6 @@ namespace UnityEngine
 		internal static void Clear()
 		{
 			registered.Clear();
-			texts.Clear();
-		}
-
-		static TextAsset Text(string file)
-		{
-			string path = Path.GetRelativePath(folder, file);
-			TextAsset asset;
-			if (!texts.TryGetValue(path, out asset)) {
-				asset = new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllText(file));
-				texts[path] = asset;
-			}
-			return asset;
 		}
 
 		public static Object Load(string path)
@@ -113,7 +100,7 @@ namespace UnityEngine
 			string dir = Path.Combine(folder, path);
 			if (Directory.Exists(dir)) {
 				foreach (string file in Directory.GetFiles(dir).OrderBy(f => Path.GetFileName(f), StringComparer.Ordinal)) {
-					found.Add(Text(file));
+					found.Add(new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllText(file)));
 				}
 			}
 			return found.ToArray();
