@@ -36,7 +36,7 @@ public class RunTests
 			GameObject room = GameController.instance.currentRoom;
 			Assert.Equal("start_dressed", room.name);
 			Assert.Equal(Persistent.instance.currentRoomData.tGrid.Cast<Tile>().Count(t => t != null), tiles(room).Length);
-			Assert.InRange(activeCoins(room), 1, 3);
+			Assert.Equal(0, activeCoins(room));
 			Assert.Equal(0, GameController.instance.scoreText.getValue());
 			Assert.False(GameController.instance.tutorial.renderer.enabled);	// until the hand first shows
 
@@ -134,16 +134,13 @@ public class RunTests
 		using (Play play = new Play()) {
 			play.newGame();
 			play.until(landed);
-			int coins = activeCoins(GameController.instance.currentRoom);
-			Persistent.instance.score = 10;
-			Persistent.instance.totalCoinsInRun = coins;
-			play.until(() => Play.character.transform.position.x > 3);
+			Persistent.instance.score = 9;
+			play.until(() => play.printed("ReportAchievement(ACHIEVEMENT_ID_SCORE_10_ALL_COINS)"), 300);
+			int coins = GameController.instance.coinsCollectedInLastRoom;	// every coin of the run is in this room
+			Assert.Equal(coins, Persistent.instance.totalCoinsInRun);
 			Assert.Equal(coins, GameController.totalCoins);
 			Assert.Equal(coins, GameController.instance.coinText.getValue());
-			Assert.Equal(coins, Persistent.instance.totalCoinsCollectedInRun);
-			Assert.True(play.printed("ReportAchievement(ACHIEVEMENT_ID_SCORE_10_ALL_COINS)"));
-
-			play.until(() => play.printed("ReportAchievement(ACHIEVEMENT_ID_COLLECT_5_COINS_IN_A_ROOM)"), 300);
+			Assert.True(play.printed("ReportAchievement(ACHIEVEMENT_ID_COLLECT_5_COINS_IN_A_ROOM)"));
 			Assert.Equal("walkway", Persistent.instance.currentRoomData.roomName);
 		}
 	}
