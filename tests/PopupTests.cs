@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -334,6 +335,21 @@ public class PopupTests
 			PlayerPrefs.SetString("AdsRemoved", "");
 			config("<config><enabled>false</enabled></config>");
 			Assert.Equal("0", ads(play, 1));
+
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();	// a device that writes 0,5
+			comma.NumberFormat.NumberDecimalSeparator = ",";
+			comma.NumberFormat.NumberGroupSeparator = ".";
+			CultureInfo.CurrentCulture = comma;
+			config("<config><display delay='0.5'>onEndScreen</display><enabled>true</enabled></config>");
+			CultureInfo.CurrentCulture = culture;
+			int shown = count(play, "ShowAd()");
+			GameServices.LoadAd("unit");
+			AdsManager.instance.EndOfGame();
+			play.frames(20);
+			Assert.Equal(shown, count(play, "ShowAd()"));
+			play.frames(10);
+			Assert.Equal(shown + 1, count(play, "ShowAd()"));	// after the delay of 0.5 s
 		}
 	}
 }

@@ -112,6 +112,9 @@ public class RunTests
 			Assert.Equal(right, game.currentRoom);
 			Assert.Equal(1.011f, Persistent.instance.timeScale, 4);
 			Assert.Equal(1.011f, Time.timeScale, 4);
+			play.until(() => game.scoreText.getValue() == 6, 20);
+			GameObject digit = tiles(game.scoreText.gameObject).Single();
+			Assert.InRange(digit.transform.localScale.x * game.scoreText.transform.localScale.x, 1.1f, 1.2f);	// the score pulses at 1.2, not its square
 			play.until(() => Play.find("best_label") != null, 40);
 			play.frames(20);
 			Assert.Equal(6, game.scoreText.getValue());

@@ -27,7 +27,7 @@ public class CloudPlatform : MonoBehaviour {
 			se = spriteRenderer.bounds.size.y/3.0f;
 		}
 
-		if(collider.transform.position.y + offsetY // the position of the cloud
+		if(character != null && collider.transform.position.y + offsetY // the position of the cloud
 		   < character.transform.position.y - se // the position of the ground the character is running on
 		   && character.rigidbody2D.velocity.y <= 0)
 		{

@@ -92,6 +92,11 @@ namespace UnityEngine
 			return registered.TryGetValue(path, out asset) ? asset : null;
 		}
 
+		public static T Load<T>(string path) where T : Object
+		{
+			return Load(path) as T;
+		}
+
 		// The folder's text assets by file name
 		public static Object[] LoadAll(string path)
 		{

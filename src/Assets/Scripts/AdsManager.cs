@@ -113,7 +113,7 @@ public class AdsManager : MonoBehaviour {
 					{
 		        		displayMode = sub.InnerText == "onRestart" ? AdsDisplayMode.OnRestart : AdsDisplayMode.OnEndScreen;
 		        		if (sub.Attributes.GetNamedItem("delay")!=null){
-							delayBeforeDisplayingAd=float.Parse(sub.Attributes.GetNamedItem("delay").Value);
+							delayBeforeDisplayingAd=float.Parse(sub.Attributes.GetNamedItem("delay").Value, System.Globalization.CultureInfo.InvariantCulture);
 						}
 					}
 	        		else if (sub.Name == "enabled")

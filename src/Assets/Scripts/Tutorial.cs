@@ -184,7 +184,7 @@ public class Tutorial : MonoBehaviour
 				}
 				triangles[i] = new TRIANGLE() { obj = triangles[i].obj, timer=triangles[i].timer + 1 };
 			} else {
-				triangles[i].obj.SetActive(false);
+				Destroy(triangles[i].obj);
 				triangles.RemoveAt(i);
 			}
 		}

@@ -58,6 +58,7 @@ public class InGamePopup : MonoBehaviour
 			closeTimer = 0;
 			yTarget = 0;
 
+			removeCurrentPanel();
 			attachPanel(id);
 		}
 	}

@@ -44,7 +44,7 @@ public class SimpleButton : MonoBehaviour
 				SoundManager.instance.playSound (buttonBip2AudioClip, 0.25f, false);		
 			}
 
-			if(Input.GetMouseButtonUp(0))
+			if(Input.GetMouseButtonUp(0) && down)
 			{
 				pressed = true;
 				down = false;

@@ -275,7 +275,6 @@ public class TextComponent : MonoBehaviour {
       var localScale = digits[i].transform.localScale;
       localScale.x = s;
       localScale.y = s;
-      transform.localScale = localScale;
       digits[i].transform.localScale = localScale;
     }
   }

@@ -54,7 +54,7 @@ public class Persistent : MonoBehaviour
 	void load ()
 	{
 		for (int i = 0; i < numberSprites.Length; i++) {
-			numberSprites[i] = Resources.Load ("numbers/number_" + i) as Sprite;
+			numberSprites[i] = Resources.Load<Sprite> ("numbers/number_" + i);
 		}
 
 		jumpAudioClip = Resources.Load ("sfx/jump") as AudioClip;

@@ -76,8 +76,7 @@ public class SoundManager : MonoBehaviour
 		
 		audioSources [indexSound].volume = v;
 		audioSources [indexSound].clip = clip;
-		if (loop)
-			audioSources [indexSound].loop = true;
+		audioSources [indexSound].loop = loop;
 		
 		audioSources [indexSound].Play ();
 		
