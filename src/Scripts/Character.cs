@@ -125,9 +125,9 @@ public class Character : MonoBehaviour {
 		GameController.instance.skateboard.gameObject.SetActive(false);
 		
 		character = (CHARACTERS)GameController.currentCharacterID;
-		switch((int)character)
+		switch(character)
 		{
-			case (int)CHARACTERS.BLUE_RODENT:
+			case CHARACTERS.BLUE_RODENT:
 			runSprites = blue_runSprites;
 			jumpSprites = blue_jumpSprites;
 			fallSprites = blue_fallSprites;
@@ -136,7 +136,7 @@ public class Character : MonoBehaviour {
 			fallLoop = true;
 			break;
 			
-			case (int)CHARACTERS.ROSY_BOY:
+			case CHARACTERS.ROSY_BOY:
 			runSprites = rosy_runSprites;
 			jumpSprites = rosy_jumpSprites;
 			fallSprites = rosy_fallSprites;
@@ -145,7 +145,7 @@ public class Character : MonoBehaviour {
 			fallLoop = false;
 			break;
 			
-			case (int)CHARACTERS.KNIGHT:
+			case CHARACTERS.KNIGHT:
 			runSprites = knight_runSprites;
 			jumpSprites = knight_jumpSprites;
 			fallSprites = knight_fallSprites;
@@ -154,14 +154,14 @@ public class Character : MonoBehaviour {
 			fallLoop = false;
 			break;
 			
-			case (int)CHARACTERS.CLIVE:
+			case CHARACTERS.CLIVE:
 			runSprites = clive_runSprites;
 			deadSprites = clive_deadSprites;
 			jumpLoop = true;
 			fallLoop = true;
 			break;
 			
-			case (int)CHARACTERS.SPACEGIRL:
+			case CHARACTERS.SPACEGIRL:
 			runSprites = spacegirl_runSprites;
 			jumpSprites = spacegirl_jumpSprites;
 			fallSprites = spacegirl_fallSprites;
@@ -170,7 +170,7 @@ public class Character : MonoBehaviour {
 			fallLoop = false;
 			break;
 			
-			case (int)CHARACTERS.NINJA:
+			case CHARACTERS.NINJA:
 			runSprites = ninja_runSprites;
 			jumpSprites = ninja_jumpSprites;
 			fallSprites = ninja_fallSprites;
@@ -179,7 +179,7 @@ public class Character : MonoBehaviour {
 			fallLoop = false;
 			break;
 			
-			case (int)CHARACTERS.RADD_BRADD:
+			case CHARACTERS.RADD_BRADD:
 			runSprites = radd_bradd_runSprites;
 			jumpSprites = radd_bradd_jumpSprites;
 			fallSprites = radd_bradd_fallSprites;
@@ -188,7 +188,7 @@ public class Character : MonoBehaviour {
 			fallLoop = false;
 			break;
 			
-			case (int)CHARACTERS.MR_SMOOTH:
+			case CHARACTERS.MR_SMOOTH:
 			runSprites = mr_smooth_runSprites;
 			jumpSprites = mr_smooth_jumpSprites;
 			fallSprites = mr_smooth_fallSprites;
@@ -198,7 +198,7 @@ public class Character : MonoBehaviour {
 			fallLoop = true;
 			break;
 			
-			case (int)CHARACTERS.PLUMBER:
+			case CHARACTERS.PLUMBER:
 			runSprites = plumber_runSprites;
 			jumpSprites = plumber_jumpSprites;
 			fallSprites = plumber_fallSprites;
@@ -210,11 +210,11 @@ public class Character : MonoBehaviour {
 
 		if(Persistent.instance.currentRoomIsFlipped == true)
 		{ //flipped start
-			this.transform.Translate(new Vector3(((float)GameController.tileSize)/2.0f-0.1f, -(float)GameController.tileSize/2+(6.0f)/(float)GameController.pixelsPerUnit, 0));
+			this.transform.Translate(new Vector3(GameController.tileSize/2.0f-0.1f, -GameController.tileSize/2+(6.0f)/GameController.pixelsPerUnit, 0));
 		}
 		else
 		{ //normal start
-			this.transform.Translate(new Vector3(((float)GameController.tileSize)/2.0f+0.1f, -(float)GameController.tileSize/2+(6.0f)/(float)GameController.pixelsPerUnit, 0));
+			this.transform.Translate(new Vector3(GameController.tileSize/2.0f+0.1f, -GameController.tileSize/2+(6.0f)/GameController.pixelsPerUnit, 0));
 		}
 
 
@@ -271,7 +271,7 @@ public class Character : MonoBehaviour {
 		GameObject obj = collision.gameObject;
 		if(obj.tag == "moving_tile")
 		{
-			if(obj.transform.position.y + (float)GameController.tileSize/2.0f < this.transform.position.y)
+			if(obj.transform.position.y + GameController.tileSize/2.0f < this.transform.position.y)
 			{
 				MovingTile mvTile = obj.GetComponent<MovingTile>();
 				if(mvTile.direction == EntityOnPath.DIRECTIONS.LEFT)
@@ -288,7 +288,7 @@ public class Character : MonoBehaviour {
 				
 				if((int)mvTile.direction == 0 && jumpTimer > 2 && deadTimer == 0)
 				{
-					Vector3 posGoal = new Vector3(this.transform.position.x, obj.transform.position.y+ 24.0f/(float)GameController.pixelsPerUnit, this.transform.position.z);
+					Vector3 posGoal = new Vector3(this.transform.position.x, obj.transform.position.y+ 24.0f/GameController.pixelsPerUnit, this.transform.position.z);
 					Vector3 diff = posGoal - this.transform.position;
 
 					this.rigidbody2D.velocity = (diff*100);
@@ -339,7 +339,7 @@ public class Character : MonoBehaviour {
 			if(deadTimer == 1)
 			{
 				deathImpactRenderer.enabled = true;
-				GameController.instance.deathImpact.transform.position = this.transform.position + new Vector3(0, 16.0f/(float)GameController.pixelsPerUnit, 1);
+				GameController.instance.deathImpact.transform.position = this.transform.position + new Vector3(0, 16.0f/GameController.pixelsPerUnit, 1);
 			}
 			if(deadTimer <= 47)
 				deathImpactRenderer.sprite = deathImpactSprites[deadTimer/2];
@@ -718,7 +718,7 @@ public class Character : MonoBehaviour {
 				}
 				else
 				{
-					spriteRenderer.sprite = runSprites[(int)((float)GameController.instance.timer*1.2f)%runSprites.Length];
+					spriteRenderer.sprite = runSprites[(int)(GameController.instance.timer*1.2f)%runSprites.Length];
 				}
 				animFallTimer = 0;
 			}

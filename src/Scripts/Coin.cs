@@ -16,7 +16,7 @@ public class Coin : MonoBehaviour {
 		spriteRenderer.sprite = animSprites[0];
 
 		// Move to the center of the tile. Pixel adjustment!
-		this.transform.Translate(new Vector3((float)GameController.tileSize/2.0f, -(float)GameController.tileSize/2+(4.0f)/(float)GameController.pixelsPerUnit, 0));
+		this.transform.Translate(new Vector3(GameController.tileSize/2.0f, -GameController.tileSize/2+(4.0f)/GameController.pixelsPerUnit, 0));
 
 	}
 	
@@ -36,7 +36,7 @@ public class Coin : MonoBehaviour {
 			}
 			if(collectTimer == 2)
 			{
-				this.transform.Translate(new Vector3(0, -16.0f/(float)GameController.pixelsPerUnit, 0));
+				this.transform.Translate(new Vector3(0, -16.0f/GameController.pixelsPerUnit, 0));
 			}
 		}
 	}

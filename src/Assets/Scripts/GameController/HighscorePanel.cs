@@ -94,7 +94,7 @@ public class HighscoresPanel : MonoBehaviour
 			else
 			{
 				string tempStr = score.ToString();
-				if(tempStr.ToString().Length > 4)
+				if(tempStr.Length > 4)
 				{
 					tempStr = tempStr.Substring(0, 4);
 				}

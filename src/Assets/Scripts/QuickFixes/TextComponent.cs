@@ -121,7 +121,7 @@ public class TextComponent : MonoBehaviour {
     // get total size
     totalSize = 0;
     for (var i = 0; i < v.Length; i++) {
-      char tempChar = (char)v[i];
+      char tempChar = v[i];
 
       if (tempChar == ' ') {
         totalSize += 6; // white sapce = size of 6pix
@@ -140,7 +140,7 @@ public class TextComponent : MonoBehaviour {
     // display digits
     var digitsIndex = 0;
     for (var i = 0; i < v.Length; i++) {
-      char tempChar = (char)v[i];
+      char tempChar = v[i];
 
       if (tempChar == ' ') {
         x += 6; // add white sapce

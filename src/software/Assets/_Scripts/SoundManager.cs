@@ -32,9 +32,9 @@ public class SoundManager : MonoBehaviour
 		sfxEnabled = PlayerPrefs.GetInt ("sfx on", 1);
 	
 		for (int t=0; t<5; t++)
-			audioSources [t] = (AudioSource)gameObject.AddComponent<AudioSource> ();
+			audioSources [t] = gameObject.AddComponent<AudioSource> ();
 		
-		musicAudioSource = (AudioSource)gameObject.AddComponent<AudioSource> ();
+		musicAudioSource = gameObject.AddComponent<AudioSource> ();
 		musicAudioClip = Resources.Load ("music/endless_platformer_mas") as AudioClip;
 		DontDestroyOnLoad (gameObject);
 	}
