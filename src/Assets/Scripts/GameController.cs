@@ -151,7 +151,7 @@ public class GameController : MonoBehaviour
         createWallTiles();
 
         // Create persistent object
-        Persistent persistent = Persistent.create();
+        Persistent.create();
 
         for (int i = 0; i < Persistent.instance.sideTopRooms.Length; i++) {
             sideTopRoomsOrdered.Add(new OrderedRoomInfo() { difficulty = Persistent.instance.sideTopRooms[i].difficulty1 + Random.Range(-0.2f, 0.2f), roomData = Persistent.instance.sideTopRooms[i] });
@@ -642,8 +642,6 @@ public class GameController : MonoBehaviour
 
             foreach(KeyValuePair<DIRECTIONS, GameObject> p in newRooms) {
                 if (p.Key == direction) {
-                    previousRoom = currentRoom;
-
                     GameObject room = p.Value;
 
                     previousRoom = currentRoom;
@@ -755,8 +753,6 @@ public class GameController : MonoBehaviour
     // Create background tiles
     protected void createBackgroundTiles() {
         for (int i = 0; i < backgroundTiles.Length; i++) {
-            string name = "back_" + (i + 1);
-
             GameObject prefab = getTilePrefab("background_tile");
             GameObject tile = Instantiate(prefab) as GameObject;
 

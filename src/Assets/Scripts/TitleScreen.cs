@@ -2,9 +2,7 @@ using UnityEngine;
 
 public class TitleScreen : MonoBehaviour {
   public SimpleButton playButton;
-  private SimpleButton playButtonScript;
   public SimpleButton cogButton;
-  private SimpleButton cogButtonScript;
   public InGamePopup inGamePopup;
   public TransitionController transition;
   public GameObject logo;
@@ -31,13 +29,9 @@ public class TitleScreen : MonoBehaviour {
   private void Start () {
     Time.timeScale = 1;
     instance = this;
-    playButtonScript = playButton.GetComponent<SimpleButton>();
-    cogButtonScript = cogButton.GetComponent<SimpleButton>();
     logoSpriteRenderer = (logo.renderer as SpriteRenderer);
     startSpriteRenderer = (start.renderer as SpriteRenderer);
     
-    float screenWidth = Screen.width;
-    float screenHeight = Screen.height;
     float screenFactor = 1.5f; // 3/2, original camera size
     float cameraRatio = (float)Screen.height / (float)Screen.width;
     float newRatio = cameraRatio / screenFactor;
@@ -118,9 +112,9 @@ public class TitleScreen : MonoBehaviour {
   private void Update () {
     if (AdsManager.instance.popUpDisplayed || inGamePopup.isOpen()) {
       if (AdsManager.instance.popUpDisplayed) {
-        cogButtonScript.setClickable(false);
+        cogButton.setClickable(false);
       }
-      playButtonScript.setClickable(false);
+      playButton.setClickable(false);
       optionsButton.setClickable(false);
       for (var i = 0; i < 4; i++) {
         TitleScreen.instance.gameServicesButtons[i].setClickable(false);
@@ -129,15 +123,15 @@ public class TitleScreen : MonoBehaviour {
         return;
       }
     } else {
-      cogButtonScript.setClickable(true);
-      playButtonScript.setClickable(true);
+      cogButton.setClickable(true);
+      playButton.setClickable(true);
       optionsButton.setClickable(true);
       for (var i = 0; i < 4; i++) {
         TitleScreen.instance.gameServicesButtons[i].setClickable(true);
       }
     }
     
-    if (cogButtonScript.isPressed()) {
+    if (cogButton.isPressed()) {
       if (inGamePopup.isOpen()) {
         inGamePopup.darkBackground.SetActive(false);
         inGamePopup.close();
@@ -195,7 +189,7 @@ public class TitleScreen : MonoBehaviour {
       }
     }
 
-    if (playButtonScript.isPressed()) {
+    if (playButton.isPressed()) {
       if (transition.gameObject.activeInHierarchy) return;
       if (!playButtonDownIsValid) return;
 
@@ -205,7 +199,7 @@ public class TitleScreen : MonoBehaviour {
     
       transition.fadeIn("game");
     }
-    if (!playButtonScript.isDown()) {
+    if (!playButton.isDown()) {
       playButtonDownIsValid = true;
     }
   }

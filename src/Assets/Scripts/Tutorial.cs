@@ -44,7 +44,6 @@ public class Tutorial : MonoBehaviour
 	void Start ()
 	{
 		spriteRenderer = renderer as SpriteRenderer;
-		posStart = new Vector3 ();
 		posStart = transform.localPosition;
 	}
 

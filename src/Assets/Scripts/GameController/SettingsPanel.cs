@@ -3,7 +3,6 @@ using UnityEngine;
 public class SettingsPanel : MonoBehaviour
 {
 	public SimpleButton backButton;
-	private SimpleButton backButtonScript;
 	public SimpleButton ralnozoLink;
 
 	public SimpleButton musicOnButton;
@@ -16,8 +15,6 @@ public class SettingsPanel : MonoBehaviour
 
 	void Start()
 	{
-		backButtonScript = backButton.GetComponent<SimpleButton>();
-
 		TitleScreen.instance.inGamePopup.darkBackground.SetActive(true);
 		GameServices.TrackScreenView ("Settings");
 	}
@@ -29,7 +26,7 @@ public class SettingsPanel : MonoBehaviour
 			return;
 		}
 
-		if(backButtonScript.isPressed())
+		if(backButton.isPressed())
 		{
 			TitleScreen.instance.inGamePopup.darkBackground.SetActive(false);
 			TitleScreen.instance.inGamePopup.close ();		
