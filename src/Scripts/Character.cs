@@ -286,7 +286,7 @@ public class Character : MonoBehaviour {
 				}
 				onMovingTileTimer = 1;
 				
-				if((int)mvTile.direction == 0 && jumpTimer > 2 && deadTimer == 0)
+				if(mvTile.direction == EntityOnPath.DIRECTIONS.UP && jumpTimer > 2 && deadTimer == 0)
 				{
 					Vector3 posGoal = new Vector3(this.transform.position.x, obj.transform.position.y+ 24.0f/GameController.pixelsPerUnit, this.transform.position.z);
 					Vector3 diff = posGoal - this.transform.position;
@@ -348,7 +348,7 @@ public class Character : MonoBehaviour {
 			deadTimer++;
 			if(deadTimer == 50)
 			{
-				if(GameController.hasSeenContinue == 1 || GameController.totalCoins >= 15)
+				if(GameController.hasSeenContinue == 1 || GameController.totalCoins >= ContinuePanel.CONTINUE_COST)
 				{
 					GameController.instance.popup.open(InGamePopup.POPUP_ID.CONTINUE);
 					PlayerPrefs.SetInt("has seen continue", 1);
@@ -541,7 +541,7 @@ public class Character : MonoBehaviour {
 		// If level is flipped, invert x position
 		if(rm.flipped == true)
 		{
-			xPos = 14-1 - xPos;
+			xPos = RoomData.COLUMNS-1 - xPos;
 		}
 
 		if(deadTimer > 0)

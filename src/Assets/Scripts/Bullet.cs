@@ -118,10 +118,10 @@ public class Bullet : MonoBehaviour {
 		
 		if(roomScript.flipped)
 		{
-			tx = 14 - tx - 1;
+			tx = RoomData.COLUMNS - tx - 1;
 		}
 		
-		if (tx < 0 || tx >= 14 || ty < 0 || ty >= 24) {
+		if (tx < 0 || tx >= RoomData.COLUMNS || ty < 0 || ty >= RoomData.ROWS) {
 			impact ();
 			return;
 		}

@@ -226,7 +226,7 @@ public class GameController : MonoBehaviour
                 do {
                     roomCreations[i].roomData.createRoomLine(roomCreations[i], (int)timer);
                     timer++;
-                } while (timer < 24);
+                } while (timer < RoomData.ROWS);
             }
             else {
                 timer = (float)roomCreations[i].timer / 2.0f;
@@ -237,7 +237,7 @@ public class GameController : MonoBehaviour
                 roomCreations[i].timer++;
             }
 
-            if (timer > 23) {
+            if (timer > RoomData.ROWS - 1) {
                 bool at_least_one_coin_activated = false;
                 for (int j = 0; j < roomCreations[i].coins.Count; j++) {
                     int max_roll = (16 - Persistent.instance.score) / 2;

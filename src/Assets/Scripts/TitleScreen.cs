@@ -102,7 +102,7 @@ public class TitleScreen : MonoBehaviour {
     // place buttons
     var googleOffset = 0;
     for (var i = 0; i < 4; i++) {
-      gameServicesButtons[i].gameObject.transform.position = new Vector3(gameServicesButtons[i].gameObject.transform.position.x, optionsButton.gameObject.transform.position.y - (35 * (googleOffset + 1) * optionsOpenFactor / 64.0f), gameServicesButtons[i].gameObject.transform.position.z);
+      gameServicesButtons[i].gameObject.transform.position = new Vector3(gameServicesButtons[i].gameObject.transform.position.x, optionsButton.gameObject.transform.position.y - (35 * (googleOffset + 1) * optionsOpenFactor / GameController.pixelsPerUnit), gameServicesButtons[i].gameObject.transform.position.z);
       if (i >= 2 || googleSignedIn) {
         googleOffset++;
       }
