@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CloudPlatform : MonoBehaviour {
 	private float offsetY;
-	private float se;
+	private float feetOffset;
 
 	private BoxCollider2D collider;
 
@@ -13,7 +13,7 @@ public class CloudPlatform : MonoBehaviour {
 		if(GameController.instance.character != null)
 		{
 			SpriteRenderer spriteRenderer = GameController.instance.character.renderer as SpriteRenderer;
-			se = spriteRenderer.bounds.size.y/3.0f;
+			feetOffset = spriteRenderer.bounds.size.y/3.0f;
 		}
 		collider = this.GetComponent<BoxCollider2D>();
 	}
@@ -24,11 +24,11 @@ public class CloudPlatform : MonoBehaviour {
 		if(GameController.instance.character != null)
 		{
 			SpriteRenderer spriteRenderer = GameController.instance.character.renderer as SpriteRenderer;
-			se = spriteRenderer.bounds.size.y/3.0f;
+			feetOffset = spriteRenderer.bounds.size.y/3.0f;
 		}
 
 		if(character != null && collider.transform.position.y + offsetY // the position of the cloud
-		   < character.transform.position.y - se // the position of the ground the character is running on
+		   < character.transform.position.y - feetOffset // the position of the ground the character is running on
 		   && character.rigidbody2D.velocity.y <= 0)
 		{
 			// character is above the ground, and moving downwards or still

@@ -88,7 +88,7 @@ public class GameController : MonoBehaviour
     protected float screenShakeXValue = 0;
     protected float screenShakeYValue = 0;
 
-    int cointTimer = 0;
+    int coinTimer = 0;
     float scoreScale = 1;
 
     int coinCounterStep = 0;
@@ -316,7 +316,7 @@ public class GameController : MonoBehaviour
             }
         }
 
-        cointTimer++;
+        coinTimer++;
 
         if (totalCoins > displayedCoins) {
             displayedCoins = totalCoins;
@@ -327,7 +327,7 @@ public class GameController : MonoBehaviour
             SpriteRenderer sr = coinSymbol.renderer as SpriteRenderer;
 
             coinText.setValue(displayedCoins);
-            sr.sprite = coinSprites[(cointTimer / 2) % 8];
+            sr.sprite = coinSprites[(coinTimer / 2) % 8];
 
             if (coinCounterStep == 0) {
                 coinCounterStep = (displayedCoins - totalCoins) / 20;
@@ -336,7 +336,7 @@ public class GameController : MonoBehaviour
                 }
             }
 
-            if (cointTimer % 5 == 0) {
+            if (coinTimer % 5 == 0) {
                 displayedCoins = displayedCoins - coinCounterStep;
 
                 if (displayedCoins <= totalCoins) {
@@ -428,12 +428,12 @@ public class GameController : MonoBehaviour
 
                 newRooms.Clear();
 
-                Room roomRef3 = currentRoom.GetComponent<Room>();
+                Room roomRef = currentRoom.GetComponent<Room>();
 
-                for (int i = 0; i < roomRef3.roomData.exits.Count; i++) {
-                    RoomData.PossibleExits exit = roomRef3.roomData.exits[i];
+                for (int i = 0; i < roomRef.roomData.exits.Count; i++) {
+                    RoomData.PossibleExits exit = roomRef.roomData.exits[i];
 
-                    if (roomRef3.flipped) {
+                    if (roomRef.flipped) {
                         exit = RoomData.getFlippedX(exit);
                     }
 

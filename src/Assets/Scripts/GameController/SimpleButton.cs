@@ -92,8 +92,8 @@ public class SimpleButton : MonoBehaviour
 		return tempBool; 
 	}
 
-	public void setClickable (bool a)
+	public void setClickable (bool isClickable)
 	{
-		clickable = a;
+		clickable = isClickable;
 	}
 }
