@@ -178,7 +178,7 @@ public class TileTests
 			m.path[1] = new Vector3(0, 0.5f, 0);	// as RoomData sets "path 6 12 0 -2"
 			float y = m.transform.position.y;
 			play.frames(2);
-			Assert.Equal(0, (int)m.direction);	// up, as Character reads it
+			Assert.Equal(EntityOnPath.DIRECTIONS.UP, m.direction);	// up, as Character reads it
 			play.until(() => m.direction == EntityOnPath.DIRECTIONS.DOWN, 60);
 			Assert.Equal(y + 0.5f, m.transform.position.y, 2);
 			play.until(() => m.direction == EntityOnPath.DIRECTIONS.UP, 60);
